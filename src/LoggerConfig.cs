@@ -112,10 +112,9 @@ namespace FilteredLogger.CoreModule
 		public override string Key => ConfigKey;
 		public override bool SupportsGoogleSheets => false;
 		/// <summary>
-		/// Development builds use devBuildFilterSettings; editorFilterSettings is never selected
-		/// here.
+		/// The editor uses editorFilterSettings, development builds use devBuildFilterSettings.
 		/// </summary>
-		public IBuildFilterSettings CurrentBuildFilterSettings => (Debug.isDebugBuild) ? devBuildFilterSettings : releaseBuildFilterSettings;
+		public IBuildFilterSettings CurrentBuildFilterSettings => Application.isEditor ? editorFilterSettings : (Debug.isDebugBuild) ? devBuildFilterSettings : releaseBuildFilterSettings;
 
 		public List<CategoryConfig> Categories
 		{
@@ -146,9 +145,13 @@ namespace FilteredLogger.CoreModule
 		protected override void Initialize(Action<bool> callback)
 		{
 			container = Core.Config.GetContainer(LoggerConfig.ConfigKey);
-			// Without a stored logger container the callback is never invoked and no reload
+			// Without a stored logger container the start is reported as failed and no reload
 			// handler is attached.
-			if (container == null) return;
+			if (container == null)
+			{
+				callback?.Invoke(false);
+				return;
+			}
 			// Subscribed before the first load so each later change to the stored configuration
 			// deserializes a fresh LoggerConfig, which also rebuilds the cached category list.
 			container.ObjectChanged += OnConfigContainerChanged;
@@ -158,9 +161,12 @@ namespace FilteredLogger.CoreModule
 
 		protected override void Deinitialize(Action callback)
 		{
-			// Mirrors Initialize: with no container the config is not reset and the callback is
-			// not invoked.
-			if (container == null) return;
+			// Mirrors Initialize: with no container the config is not reset.
+			if (container == null)
+			{
+				callback?.Invoke();
+				return;
+			}
 			container.ObjectChanged -= OnConfigContainerChanged;
 			Log.ResetConfig();
 			callback?.Invoke();

@@ -12,6 +12,11 @@ namespace UnityEngine
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
 	}
 
+	public static class Application
+	{
+		public static bool isEditor { get; set; }
+	}
+
 	public abstract class PropertyAttribute : Attribute { }
 
 	public class SerializeField : Attribute { }

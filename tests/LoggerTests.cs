@@ -64,11 +64,13 @@ public class LoggerTests
 	}
 
 	[Fact]
-	public void NoStoredConfigNeverCallsBack()
+	public void NoStoredConfigReportsFailureAndStops()
 	{
-		var called = false;
-		Start(null, ok => called = true);
-		Assert.False(called);
+		bool? started = null;
+		var stopped = false;
+		Start(null, ok => started = ok).DeinitializeModule(() => stopped = true);
+		Assert.False(started);
+		Assert.True(stopped);
 	}
 
 	[Fact]
@@ -79,6 +81,9 @@ public class LoggerTests
 		Assert.Same(config.devBuildFilterSettings, config.CurrentBuildFilterSettings);
 		Debug.isDebugBuild = false;
 		Assert.Same(config.releaseBuildFilterSettings, config.CurrentBuildFilterSettings);
+		Application.isEditor = true;
+		Assert.Same(config.editorFilterSettings, config.CurrentBuildFilterSettings);
+		Application.isEditor = false;
 	}
 
 	[Fact]
