@@ -89,7 +89,7 @@ namespace FilteredLogger.Config
 namespace FilteredLogger.CoreModule
 {
 	[CreateAssetMenu(fileName = DefaultNodeFileName, menuName = "Logger/Create Config")]
-	public class LoggerConfig : ConfigNode, FilteredLogger.Config.ILoggerConfig
+	public class LoggerConfig : ConfigNode, ILoggerConfig
 	{
 		public const string ConfigKey = "logger";
 		public const string DefaultNodeFileName = "Logger Config";
@@ -114,7 +114,7 @@ namespace FilteredLogger.CoreModule
 		/// <summary>
 		/// The editor uses editorFilterSettings, development builds use devBuildFilterSettings.
 		/// </summary>
-		public IBuildFilterSettings CurrentBuildFilterSettings => Application.isEditor ? editorFilterSettings : (Debug.isDebugBuild) ? devBuildFilterSettings : releaseBuildFilterSettings;
+		public IBuildFilterSettings CurrentBuildFilterSettings => Application.isEditor ? editorFilterSettings : Debug.isDebugBuild ? devBuildFilterSettings : releaseBuildFilterSettings;
 
 		public List<CategoryConfig> Categories
 		{
